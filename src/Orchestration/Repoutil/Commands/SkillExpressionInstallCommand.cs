@@ -1,0 +1,53 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using WellaNor.Common.Parsing;
+using WellaNor.Tools.Common;
+
+namespace WellaNor.Tools.Repoutil.Commands
+{
+    internal static class SkillExpressionInstallCommand
+    {
+        public static CommandLineSubCommand CommandDefinition
+        {
+            get
+            {
+                var msg = new CommandLineSubCommand
+                {
+                    IndexName = "SkillExpression-Install",
+                    HelpMessage = RepoutilStrings.HelpSchedulesInstall,
+                    ExecuteCommand = Execute
+                };
+
+                msg.CommandLineArguments.Add(Arguments.ExpressionConfigFile(RepoutilStrings.HelpWorkflowSkillExpressionConfigArgument, true, true));
+                msg.CommandLineArguments.Add(Arguments.RepositoryRootUri());
+
+                msg.CommandLineArguments.Add(Arguments.Verbose());
+
+                return msg;
+            }
+        }
+#pragma warning disable CA1031 // Do not catch general exception types
+        public static int Execute(CommandLineParser parser)
+        {
+            try
+            {
+                var file = parser.GetArgument(Arguments.ExpressionConfigFileIndex);
+                var repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+
+                SkillExpressionHelpers.InstallSkillExpressionConfig(file, repositoryRootUri);
+            }
+            catch (Exception ex)
+            {
+                if (parser.IsArgumentSet(Arguments.VerboseIndex))
+                    Console.WriteLine(ex);
+                else
+                    Console.WriteLine(ex.Message);
+
+                return 1;
+            }
+
+            return 0;
+        }
+#pragma warning restore CA1031 // Do not catch general exception types
+    }
+}

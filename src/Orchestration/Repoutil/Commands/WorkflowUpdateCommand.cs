@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using WellaNor.Common.Parsing;
+using WellaNor.Tools.Common;
+
+namespace WellaNor.Tools.Repoutil.Commands
+{
+    internal static class WorkflowUpdateCommand
+    {
+        public static CommandLineSubCommand CommandDefinition
+        {
+            get
+            {
+                var msg = new CommandLineSubCommand
+                {
+                    IndexName = "Workflow-Update",
+                    HelpMessage = RepoutilStrings.HelpWorkflowUpdate,
+                    ExecuteCommand = Execute
+                };
+
+                msg.CommandLineArguments.Add(Arguments.FileName(RepoutilStrings.HelpWorkflowDefinitionArgument, true, true));
+                msg.CommandLineArguments.Add(Arguments.Name(RepoutilStrings.HelpWorkflowNameArgument, true, true));
+                msg.CommandLineArguments.Add(Arguments.Description(RepoutilStrings.HelpWorkflowDescriptionArgument, false, true));
+                msg.CommandLineArguments.Add(Arguments.RepositoryRootUri());
+                msg.CommandLineArguments.Add(Arguments.Verbose());
+
+                return msg;
+            }
+        }
+#pragma warning disable CA1031 // Do not catch general exception types
+        public static int Execute(CommandLineParser parser)
+        {
+            try
+            {
+                var name = parser.GetArgument(Arguments.NameIndex);
+                var file = parser.GetArgument(Arguments.FileNameIndex);
+                var description = parser.GetArgument(Arguments.DescriptionIndex) ?? string.Empty;
+                var repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+
+                using (var reader = new StreamReader(file))
+                {
+                    WorkflowHelpers.SaveNewWorkflowRevision(name, reader.ReadToEnd(), description, repositoryRootUri);
+                }
+            }
+            catch (Exception ex)
+            {
+                if (parser.IsArgumentSet(Arguments.VerboseIndex))
+                    Console.WriteLine(ex);
+                else
+                    Console.WriteLine(ex.Message);
+
+                return 1;
+            }
+
+            return 0;
+        }
+#pragma warning restore CA1031 // Do not catch general exception types
+    }
+}

@@ -1,0 +1,58 @@
+namespace WellaNor.Tools.Repoutil.Commands {
+    using System;
+    using System.Diagnostics.CodeAnalysis;
+    using WellaNor.Common.Parsing;
+    using WellaNor.Tools.Common;
+
+    /// <summary>
+    /// Uninstall a skill from the repository.
+    /// </summary>
+    internal static class SkillUninstallCommand {
+
+        /// <summary>
+        /// Gets the command definition for this command.
+        /// </summary>
+        /// <value>Defines this subcommand.</value>
+        public static CommandLineSubCommand CommandDefinition {
+            get 
+            {
+                CommandLineSubCommand command = new CommandLineSubCommand();
+                command.IndexName = "Skill-Uninstall";
+                command.HelpMessage = RepoutilStrings.HelpSkillRemove;
+                command.ExecuteCommand = Execute;
+                command.CommandLineArguments.Add(Arguments.Name(RepoutilStrings.HelpSkillNameArgument));
+                command.CommandLineArguments.Add(Arguments.RepositoryRootUri());
+                command.CommandLineArguments.Add(Arguments.Verbose());
+                return command;
+            }
+        }
+
+        /// <summary>
+        /// This command will uninstall a skill from the repository.
+        /// </summary>
+        /// <param name="parser">The command line parser.</param>
+        /// <returns>Returns the exit code. Zero if successful. One otherwise.</returns>
+        [
+            SuppressMessage(
+                "Microsoft.Design",
+                "CA1031:DoNotCatchGeneralExceptionTypes"),
+        ]
+        public static int Execute(CommandLineParser parser) {
+            try {
+                string skillName = parser.GetArgument(Arguments.NameIndex);
+                string connectionString = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                SkillHelpers.RemoveSkill(skillName, connectionString);
+            } catch (Exception ex) {
+                if (parser.IsArgumentSet(Arguments.VerboseIndex)) {
+                    Console.WriteLine(ex);
+                } else {
+                    Console.WriteLine(ex.Message);
+                }
+
+                return 1;
+            }
+
+            return 0;
+        }
+    }
+}

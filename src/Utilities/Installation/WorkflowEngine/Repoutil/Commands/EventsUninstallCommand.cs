@@ -1,0 +1,66 @@
+namespace WellaNor.Tools.Repoutil.Commands
+{
+    using System;
+    using System.Diagnostics.CodeAnalysis;
+    using WellaNor.Common.Parsing;
+    using WellaNor.Tools.Common;
+
+    /// <summary>
+    /// Command to delete events.
+    /// </summary>
+    internal static class EventsUninstallCommand
+    {
+        /// <summary>
+        /// Gets the command definition.
+        /// </summary>
+        public static CommandLineSubCommand CommandDefinition
+        {
+            get
+            {
+                return new CommandLineSubCommand
+                {
+                    IndexName = "Events-Uninstall",
+                    HelpMessage = RepoutilStrings.HelpEventsUninstall,
+                    ExecuteCommand = Execute,
+                    CommandLineArguments =
+                    {
+                        Arguments.Name(RepoutilStrings.HelpWorkflowNameArgument, true, true),
+                        Arguments.RepositoryRootUri(),
+                        Arguments.Verbose()
+                    }
+                };
+            }
+        }
+
+        /// <summary>
+        /// Deletes the specified events from the repository.
+        /// </summary>
+        /// <param name="parser">The command line parser.</param>
+        /// <returns>Integer success value since this is being invoked by command line.</returns>
+        [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
+        public static int Execute(CommandLineParser parser)
+        {
+            try
+            {
+                string version = parser.GetArgument(Arguments.NameIndex);
+                string repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                EventsHelpers.UninstallEvents(version, repositoryRootUri);
+            }
+            catch (Exception ex)
+            {
+                if (parser.IsArgumentSet(Arguments.VerboseIndex))
+                {
+                    Console.WriteLine(ex);
+                }
+                else
+                {
+                    Console.WriteLine(ex.Message);
+                }
+
+                return 1;
+            }
+
+            return 0;
+        }
+    }
+}
