@@ -68,7 +68,7 @@ namespace WellaNor.Tools.Repoutil.Commands
                 }
                 else
                 {
-                    AgentHelpers.CreateAgent(name, friendlyName, description, isOrchestratorValue);
+                    AgentHelpers.CreateAgent(name, friendlyName, description, isOrchestratorValue, null, uri);
                 }
             }
             catch (Exception e)

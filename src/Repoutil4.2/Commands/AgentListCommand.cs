@@ -40,7 +40,7 @@ namespace WellaNor.Tools.Repoutil.Commands
         {
             try
             {
-                var agents = AgentHelpers.GetWorkflowAgents();
+                var agents = AgentHelpers.GetWorkflowAgents(parser.GetArgument(Arguments.RepositoryRootUriIndex));
 
                 // Write the agents to the console window.
                 Console.WriteLine(RepoutilStrings.TableBar);
