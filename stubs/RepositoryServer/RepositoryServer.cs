@@ -210,7 +210,7 @@ namespace WellaNor.Stubs.RepositoryServer
                     }
 
                     var created = new Entry { Set = setName };
-                    ReadEntry(context.Request, created, true);
+                    this.ReadEntry(context.Request, sets, created, true);
                     Property id = created.Properties.FirstOrDefault(p => p.Name == "Id");
                     int key = id == null ? 0 : int.Parse(id.Value ?? "0", CultureInfo.InvariantCulture);
                     if (key == 0)
@@ -231,7 +231,7 @@ namespace WellaNor.Stubs.RepositoryServer
                     return;
                 case "MERGE":
                 case "PUT":
-                    ReadEntry(context.Request, RequireEntry(entry, segments[0]), method == "PUT");
+                    this.ReadEntry(context.Request, sets, RequireEntry(entry, segments[0]), method == "PUT");
                     Respond(context.Response, 204, null, null);
                     return;
                 case "DELETE":
@@ -265,26 +265,7 @@ namespace WellaNor.Stubs.RepositoryServer
             {
                 case "POST":
                 case "PUT":
-                    string uri = XDocument.Load(context.Request.InputStream).Root.Value.Trim();
-                    Match target = Regex.Match(uri, @"([A-Za-z_]\w*)\((?:\w+=)?(\d+)L?\)$");
-                    List<Entry> targetSet;
-                    if (!target.Success || !sets.TryGetValue(target.Groups[1].Value, out targetSet))
-                    {
-                        throw new ODataException(400, "The link target '" + uri + "' is not an entry.");
-                    }
-
-                    Entry linked = Find(targetSet, target.Groups[1].Value, int.Parse(target.Groups[2].Value, CultureInfo.InvariantCulture));
-                    this.isCollection[entry.Set + "/" + name] = method == "POST";
-                    if (method == "PUT")
-                    {
-                        targets.Clear();
-                    }
-
-                    if (!targets.Contains(linked))
-                    {
-                        targets.Add(linked);
-                    }
-
+                    this.Link(entry, name, Resolve(sets, XDocument.Load(context.Request.InputStream).Root.Value.Trim()), method == "POST");
                     break;
                 case "DELETE":
                     if (nav.Groups[2].Length == 0)
@@ -302,6 +283,39 @@ namespace WellaNor.Stubs.RepositoryServer
             }
 
             Respond(context.Response, 204, null, null);
+        }
+
+        /// <summary>
+        /// Adds a link to a collection navigation property, or sets a single one.
+        /// </summary>
+        private void Link(Entry entry, string name, Entry target, bool many)
+        {
+            List<Entry> targets;
+            if (!entry.Links.TryGetValue(name, out targets) || !many)
+            {
+                targets = entry.Links[name] = new List<Entry>();
+            }
+
+            this.isCollection[entry.Set + "/" + name] = many;
+            if (!targets.Contains(target))
+            {
+                targets.Add(target);
+            }
+        }
+
+        /// <summary>
+        /// Finds the entry that a URI such as http://host/MetaModel.svc/Skills(3) names.
+        /// </summary>
+        private static Entry Resolve(Dictionary<string, List<Entry>> sets, string uri)
+        {
+            Match target = Regex.Match(uri, @"([A-Za-z_]\w*)\((?:\w+=)?(\d+)L?\)$");
+            List<Entry> targetSet;
+            if (!target.Success || !sets.TryGetValue(target.Groups[1].Value, out targetSet))
+            {
+                throw new ODataException(400, "The link target '" + uri + "' is not an entry.");
+            }
+
+            return Find(targetSet, target.Groups[1].Value, int.Parse(target.Groups[2].Value, CultureInfo.InvariantCulture));
         }
 
         private static Entry Find(List<Entry> set, string setName, int key)
@@ -340,9 +354,14 @@ namespace WellaNor.Stubs.RepositoryServer
         /// <summary>
         /// Reads the properties and type of an Atom entry into an entry; replace drops the ones not given.
         /// </summary>
-        private static void ReadEntry(HttpListenerRequest request, Entry entry, bool replace)
+        private void ReadEntry(HttpListenerRequest request, Dictionary<string, List<Entry>> sets, Entry entry, bool replace)
         {
             XElement atom = XDocument.Load(request.InputStream).Root;
+            foreach (XElement link in atom.Elements(Atom + "link").Where(l => ((string)l.Attribute("rel") ?? string.Empty).StartsWith(Related, StringComparison.Ordinal) && l.Attribute("href") != null))
+            {
+                this.Link(entry, ((string)link.Attribute("rel")).Substring(Related.Length), Resolve(sets, (string)link.Attribute("href")), ((string)link.Attribute("type") ?? string.Empty).Contains("type=feed"));
+            }
+
             XElement category = atom.Element(Atom + "category");
             entry.TypeName = category != null ? (string)category.Attribute("term") : entry.TypeName;
             XElement properties = atom.Descendants(M + "properties").FirstOrDefault();

@@ -50,7 +50,7 @@ namespace WellaNor.Tools.Common
         {
             ModelContextFactory.CallMetaModel(repositoryRootUri, context =>
             {
-                context.DeleteObject(context.WorkflowSchedules.Where(s => s.Id == id).FirstOrDefault().Require("There is no schedule with the id {0}.", id));
+                context.DeleteObject(context.WorkflowSchedules.ToList().FirstOrDefault(s => s.Id == id).Require("There is no schedule with the id {0}.", id));
                 context.SaveChanges();
             });
         }

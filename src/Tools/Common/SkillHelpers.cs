@@ -34,7 +34,7 @@ namespace WellaNor.Tools.Common
         {
             ModelContextFactory.CallMetaModel(repositoryRootUri, context =>
             {
-                context.DeleteObject(context.SkillGroups.Where(g => g.Id == id).FirstOrDefault().Require("There is no skill group with the id {0}.", id));
+                context.DeleteObject(context.SkillGroups.ToList().FirstOrDefault(g => g.Id == id).Require("There is no skill group with the id {0}.", id));
                 context.SaveChanges();
             });
         }
@@ -51,7 +51,7 @@ namespace WellaNor.Tools.Common
                     throw new InvalidOperationException("The skill '" + name + "' already exists.");
                 }
 
-                SkillGroup group = groupId == -1 ? null : context.SkillGroups.Where(g => g.Id == groupId).FirstOrDefault().Require("There is no skill group with the id {0}.", groupId);
+                SkillGroup group = groupId == -1 ? null : context.SkillGroups.ToList().FirstOrDefault(g => g.Id == groupId).Require("There is no skill group with the id {0}.", groupId);
                 var skill = new Skill { Name = name };
                 context.AddObject("Skills", skill);
                 if (group != null)
