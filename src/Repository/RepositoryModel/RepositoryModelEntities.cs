@@ -18,7 +18,7 @@ namespace WellaNor.Repository.RepositoryModel
             get { return this.CreateQuery<Model>("Models"); }
         }
 
-        public DataServiceQuery<RepositoryEntity> Entities
+        public new DataServiceQuery<RepositoryEntity> Entities
         {
             get { return this.CreateQuery<RepositoryEntity>("Entities"); }
         }
