@@ -8,6 +8,7 @@ namespace WellaNor.Tools.Common
     using System.Reflection;
     using WellaNor.Repository;
     using WellaNor.Repository.RepositoryModel;
+    using WellaNor.Tools.Repoutil;
 
     /// <summary>
     /// Assemblies stored in the repository, and in SQL Server.
@@ -65,7 +66,15 @@ namespace WellaNor.Tools.Common
             using (SqlCommand command = connection.CreateCommand())
             {
                 command.CommandText = string.Format("CREATE ASSEMBLY [{0}] FROM 0x{1} WITH PERMISSION_SET = SAFE", AssemblyName.GetAssemblyName(file).Name, BitConverter.ToString(File.ReadAllBytes(file)).Replace("-", string.Empty));
-                connection.Open();
+                try
+                {
+                    connection.Open();
+                }
+                catch (SqlException ex)
+                {
+                    throw new InvalidOperationException(RepoutilStrings.NoSqlConnectivity + " Server: " + server, ex);
+                }
+
                 command.ExecuteNonQuery();
             }
         }
