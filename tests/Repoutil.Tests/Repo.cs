@@ -3,8 +3,11 @@
 namespace Repoutil.Tests
 {
     using System;
+    using System.CodeDom.Compiler;
     using System.Configuration;
     using System.IO;
+    using System.Linq;
+    using Microsoft.CSharp;
     using WellaNor.Repository;
     using WellaNor.Repository.RepositoryModel;
     using RepositoryServer = WellaNor.Stubs.RepositoryServer.RepositoryServer;
@@ -78,6 +81,18 @@ namespace Repoutil.Tests
             Directory.CreateDirectory(folder);
             string path = Path.Combine(folder, name);
             System.IO.File.WriteAllText(path, content);
+            return path;
+        }
+
+        /// <summary>
+        /// Compiles C# source into an assembly file in a fresh folder and returns its path.
+        /// </summary>
+        public static string Compile(string fileName, string source, params string[] references)
+        {
+            string path = File(fileName, string.Empty);
+            var parameters = new CompilerParameters(new[] { "System.dll", "System.Core.dll" }.Concat(references).ToArray(), path);
+            CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(parameters, source);
+            Assert.False(results.Errors.HasErrors, string.Join(Environment.NewLine, results.Output.Cast<string>()));
             return path;
         }
 
