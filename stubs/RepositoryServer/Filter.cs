@@ -119,11 +119,11 @@ namespace WellaNor.Stubs.RepositoryServer
             {
                 case "eq": return e => Compare(left(e), right(e)) == 0;
                 case "ne": return e => Compare(left(e), right(e)) != 0;
-                case "gt": return e => Compare(left(e), right(e)) > 0;
-                case "ge": return e => Compare(left(e), right(e)) >= 0;
-                case "lt": return e => Compare(left(e), right(e)) < 0;
-                default: return e => Compare(left(e), right(e)) <= 0;
             }
+
+            // An ordering against null is false, as in OData.
+            Func<int, bool> test = op == "gt" ? c => c > 0 : op == "ge" ? c => c >= 0 : op == "lt" ? (Func<int, bool>)(c => c < 0) : c => c <= 0;
+            return e => left(e) != null && right(e) != null && test(Compare(left(e), right(e)));
         }
 
         private Func<Entry, object> Primary()

@@ -256,11 +256,6 @@ namespace WellaNor.Stubs.RepositoryServer
             Match nav = Regex.Match(navSegment, @"^(\w+)(?:\((?:\w+=)?(\d+)L?\))?$");
             string name = nav.Groups[1].Value;
             List<Entry> targets;
-            if (!entry.Links.TryGetValue(name, out targets))
-            {
-                targets = entry.Links[name] = new List<Entry>();
-            }
-
             switch (method)
             {
                 case "POST":
@@ -268,13 +263,9 @@ namespace WellaNor.Stubs.RepositoryServer
                     this.Link(entry, name, Resolve(sets, XDocument.Load(context.Request.InputStream).Root.Value.Trim()), method == "POST");
                     break;
                 case "DELETE":
-                    if (nav.Groups[2].Length == 0)
+                    if (entry.Links.TryGetValue(name, out targets))
                     {
-                        targets.Clear();
-                    }
-                    else
-                    {
-                        targets.RemoveAll(t => t.Key == int.Parse(nav.Groups[2].Value, CultureInfo.InvariantCulture));
+                        targets.RemoveAll(t => nav.Groups[2].Length == 0 || t.Key == int.Parse(nav.Groups[2].Value, CultureInfo.InvariantCulture));
                     }
 
                     break;
@@ -373,14 +364,14 @@ namespace WellaNor.Stubs.RepositoryServer
             foreach (XElement element in properties != null ? properties.Elements() : Enumerable.Empty<XElement>())
             {
                 string name = element.Name.LocalName;
-                bool isNull = (string)element.Attribute(M + "null") == "true";
-                var property = new Property { Name = name, Type = (string)element.Attribute(M + "type") ?? "Edm.String", Value = isNull ? null : element.Value };
-                int index = entry.Properties.FindIndex(p => p.Name == name);
                 if (name == "Id" && entry.Key != 0)
                 {
                     continue;
                 }
 
+                bool isNull = (string)element.Attribute(M + "null") == "true";
+                var property = new Property { Name = name, Type = (string)element.Attribute(M + "type") ?? "Edm.String", Value = isNull ? null : element.Value };
+                int index = entry.Properties.FindIndex(p => p.Name == name);
                 if (index < 0)
                 {
                     entry.Properties.Add(property);
