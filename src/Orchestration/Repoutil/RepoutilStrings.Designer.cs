@@ -359,6 +359,24 @@ namespace WellaNor.Tools.Repoutil {
             }
         }
         
+        internal static string HelpSkillExpressionInstall {
+            get {
+                return ResourceManager.GetString("HelpSkillExpressionInstall", resourceCulture);
+            }
+        }
+        
+        internal static string HelpSkillExpressionList {
+            get {
+                return ResourceManager.GetString("HelpSkillExpressionList", resourceCulture);
+            }
+        }
+        
+        internal static string HelpSkillExpressionUninstall {
+            get {
+                return ResourceManager.GetString("HelpSkillExpressionUninstall", resourceCulture);
+            }
+        }
+        
         internal static string HelpSkillGroupCreate {
             get {
                 return ResourceManager.GetString("HelpSkillGroupCreate", resourceCulture);

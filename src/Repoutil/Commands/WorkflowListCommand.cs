@@ -50,8 +50,8 @@ namespace WellaNor.Tools.Repoutil.Commands {
                         CultureInfo.InvariantCulture,
                         RepoutilStrings.TableThreeColumn,
                         RepoutilStrings.WorkflowNameHeader.PadRight(43),
-                        RepoutilStrings.WorkflowVersionHeader.PadRight(2),
-                        RepoutilStrings.WorkflowCreatedDateHeader.PadRight(8)));
+                        RepoutilStrings.WorkflowVersionHeader.PadRight(7),
+                        RepoutilStrings.WorkflowCreatedDateHeader.PadRight(9)));
                 Console.WriteLine(RepoutilStrings.TableBar);
 
                 foreach (WorkflowDefinition workflow in workflows) {

@@ -25,7 +25,7 @@ namespace WellaNor.Tools.Repoutil
 
                 if (repoAssembly != null)
                 {
-                    return Assembly.Load(repoAssembly.Content);
+                    return AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.FullName == repoAssembly.FullyQualifiedName) ?? Assembly.Load(repoAssembly.Content);
                 }
                 else
                 {

@@ -14,7 +14,7 @@ namespace WellaNor.Tools.Repoutil.Commands
                 var msg = new CommandLineSubCommand
                 {
                     IndexName = "SkillExpression-Install",
-                    HelpMessage = RepoutilStrings.HelpSchedulesInstall,
+                    HelpMessage = RepoutilStrings.HelpSkillExpressionInstall,
                     ExecuteCommand = Execute
                 };
 

@@ -19,7 +19,7 @@ namespace WellaNor.Tools.Repoutil {
             {
                 CommandLineSubCommand command = new CommandLineSubCommand();
                 command.IndexName = "SkillExpression-List";
-                command.HelpMessage = RepoutilStrings.HelpSchedulesList;
+                command.HelpMessage = RepoutilStrings.HelpSkillExpressionList;
                 command.ExecuteCommand = Execute;
                 command.CommandLineArguments.Add(Arguments.RepositoryRootUri());
                 command.CommandLineArguments.Add(Arguments.Verbose());

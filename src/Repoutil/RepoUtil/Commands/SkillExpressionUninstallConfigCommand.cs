@@ -18,7 +18,7 @@ namespace WellaNor.Tools.Repoutil {
             {
                 CommandLineSubCommand command = new CommandLineSubCommand();
                 command.IndexName = "SkillExpression-Uninstall";
-                command.HelpMessage = RepoutilStrings.HelpSchedulesUninstall;
+                command.HelpMessage = RepoutilStrings.HelpSkillExpressionUninstall;
                 command.ExecuteCommand = Execute;
                 command.CommandLineArguments.Add(Arguments.Name(RepoutilStrings.HelpWorkflowSkillExpressionNameArgument));
                 command.CommandLineArguments.Add(Arguments.RepositoryRootUri());

@@ -49,7 +49,7 @@ namespace WellaNor.Tools.Repoutil.Commands
                 IEnumerable<OrchestratorTask> tasks = OrchestratorTaskHelpers.GetOrchestratorTasks(repositoryRootUri);
 
                 Console.WriteLine(RepoutilStrings.TableBar);
-                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, RepoutilStrings.TableFourColumn, RepoutilStrings.TaskNameHeader.PadRight(43), RepoutilStrings.TaskVersionHeader.PadRight(2), RepoutilStrings.TaskIntervalHeader.PadRight(2), RepoutilStrings.TaskCreatedDateHeader.PadRight(8)));
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, RepoutilStrings.TableFourColumn, RepoutilStrings.TaskNameHeader.PadRight(43), RepoutilStrings.TaskVersionHeader.PadRight(7), RepoutilStrings.TaskIntervalHeader.PadRight(10), RepoutilStrings.TaskCreatedDateHeader.PadRight(9)));
                 Console.WriteLine(RepoutilStrings.TableBar);
 
                 foreach (OrchestratorTask task in tasks)
