@@ -1,8 +1,10 @@
 namespace WellaNor.Tools.Repoutil {
     using System;
+    using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     using WellaNor.Common.Parsing;
+    using WellaNor.Repository.RepositoryModel;
     using WellaNor.Tools.Common;
 
     /// <summary>
@@ -39,9 +41,9 @@ namespace WellaNor.Tools.Repoutil {
         ]
         private static int Execute(CommandLineParser parser) {
             try {
-                string connectionString = parser.GetArgument(Arguments.RepositoryRootUriIndex);
-                System.Collections.Generic.IEnumerable<WellaNor.Repository.RepositoryModel.WorkflowDefinitionSkillExpression> expressions = 
-                    SkillExpressionHelpers.GetSkillExpressions(connectionString);
+                string repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                IEnumerable<WorkflowDefinitionSkillExpression> expressions = 
+                    SkillExpressionHelpers.GetSkillExpressions(repositoryRootUri);
 
                 Console.WriteLine(RepoutilStrings.TableBar);
                 Console.WriteLine(

@@ -41,8 +41,8 @@ namespace WellaNor.Tools.Repoutil {
         private static int Execute(CommandLineParser parser) {
             try {
                 string name = parser.GetArgument(Arguments.NameIndex);
-                string connectionString = parser.GetArgument(Arguments.RepositoryRootUriIndex);
-                SkillExpressionHelpers.RemoveSkillExpression(name, connectionString);
+                string repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                SkillExpressionHelpers.RemoveSkillExpression(name, repositoryRootUri);
             } catch (Exception ex) {
                 if (parser.IsArgumentSet(Arguments.VerboseIndex)) {
                     Console.WriteLine(ex);

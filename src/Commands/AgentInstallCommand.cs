@@ -62,9 +62,9 @@ namespace WellaNor.Tools.Repoutil.Commands
                 {
                     // Parse the skills comma seperated list into an array of skill names.
                     string[] skillNames = skillsString.Split(new char[] { ',' });
-                    var skillNamesTrimmeds = skillNames.Select(s => s.Trim());
+                    var trimmedSkillNames = skillNames.Select(s => s.Trim());
 
-                    AgentHelpers.CreateAgent(name, friendlyName, description, isOrchestratorValue, skillNamesTrimmeds, uri);
+                    AgentHelpers.CreateAgent(name, friendlyName, description, isOrchestratorValue, trimmedSkillNames, uri);
                 }
                 else
                 {

@@ -42,9 +42,9 @@ namespace WellaNor.Tools.Repoutil.Commands
 
                 // Parse the skills comma seperated list into an array of skill names.
                 string[] skillNames = skillsString.Split(new char[] { ',' });
-                var skillNamesTrimmeds = skillNames.Select(s => s.Trim());
+                var trimmedSkillNames = skillNames.Select(s => s.Trim());
 
-                AgentHelpers.AgentRemoveSkills(name, skillNamesTrimmeds, uri);
+                AgentHelpers.AgentRemoveSkills(name, trimmedSkillNames, uri);
             }
             catch (Exception e)
             {

@@ -42,9 +42,9 @@ namespace WellaNor.Tools.Repoutil.Commands
         {
             try
             {
-                string version = parser.GetArgument(Arguments.NameIndex);
+                string workflowName = parser.GetArgument(Arguments.NameIndex);
                 string repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
-                EventsHelpers.UninstallEvents(version, repositoryRootUri);
+                EventsHelpers.UninstallEvents(workflowName, repositoryRootUri);
             }
             catch (Exception ex)
             {

@@ -39,11 +39,11 @@ namespace WellaNor.Tools.Repoutil.Commands
         {
             try
             {
-                var model = parser.GetArgument(Arguments.NameIndex);
+                var modelName = parser.GetArgument(Arguments.NameIndex);
                 var outputFile = parser.GetArgument(Arguments.OutputFileIndex);
-                var catalog = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                var repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
 
-                ModelHelpers.ExportModelConfig(model, outputFile, catalog);
+                ModelHelpers.ExportModelConfig(modelName, outputFile, repositoryRootUri);
             }
             catch (Exception ex)
             {

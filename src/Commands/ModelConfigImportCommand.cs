@@ -40,9 +40,9 @@ namespace WellaNor.Tools.Repoutil.Commands
             try
             {
                 var configFile = parser.GetArgument(Arguments.SecurityConfigFileIndex);
-                var catalog = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                var repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
 
-                ModelHelpers.ImportModelConfig(configFile, catalog);
+                ModelHelpers.ImportModelConfig(configFile, repositoryRootUri);
             }
             catch (Exception ex)
             {

@@ -68,9 +68,9 @@ namespace WellaNor.Tools.Repoutil.Commands
                 var database = parser.GetArgument(Arguments.SqlDatabaseIndex);
                 var userName = parser.GetArgument(Arguments.UserIndex) ?? ConfigurationManager.AppSettings["Default Sql User"];
                 var password = parser.GetArgument(Arguments.PasswordIndex) ?? ConfigurationManager.AppSettings["Default Sql Password"];
-                var catalog = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                var repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
 
-                ModelHelpers.InstallModel(fileName, configFile, server, database, userName, password, catalog);
+                ModelHelpers.InstallModel(fileName, configFile, server, database, userName, password, repositoryRootUri);
 
                 Console.WriteLine(RepoutilStrings.IISResetRestart);
             }

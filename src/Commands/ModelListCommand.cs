@@ -45,8 +45,8 @@ namespace WellaNor.Tools.Repoutil.Commands
 
             try
             {
-                var catalog = parser.GetArgument(Arguments.RepositoryRootUriIndex);
-                models = ModelHelpers.GetModels(catalog);
+                var repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                models = ModelHelpers.GetModels(repositoryRootUri);
 
                 Console.WriteLine(RepoutilStrings.TableBar);
                 Console.WriteLine(string.Format(CultureInfo.InvariantCulture, RepoutilStrings.TableOneColumn, RepoutilStrings.ModelNameHeader.PadRight(66)));

@@ -44,8 +44,8 @@ namespace WellaNor.Tools.Repoutil.Commands
             try
             {
                 var fileName = parser.GetArgument(Arguments.FileNameIndex);
-                var catalog = parser.GetArgument(Arguments.RepositoryRootUriIndex);
-                ModelHelpers.UninstallModel(fileName, catalog);
+                var repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                ModelHelpers.UninstallModel(fileName, repositoryRootUri);
             }
             catch (Exception ex)
             {

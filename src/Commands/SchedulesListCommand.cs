@@ -71,8 +71,8 @@ namespace WellaNor.Tools.Repoutil.Commands {
         ]
         public static int Execute(CommandLineParser parser) {
             try {
-                string connectionString = parser.GetArgument(Arguments.RepositoryRootUriIndex);
-                IEnumerable<WorkflowSchedule> schedules = ScheduleHelpers.GetWorkflowSchedulers(connectionString);
+                string repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                IEnumerable<WorkflowSchedule> schedules = ScheduleHelpers.GetWorkflowSchedules(repositoryRootUri);
 
                 Console.WriteLine(RepoutilStrings.TableBar);
                 Console.WriteLine(

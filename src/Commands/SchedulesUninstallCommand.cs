@@ -43,13 +43,13 @@ namespace WellaNor.Tools.Repoutil.Commands {
         public static int Execute(CommandLineParser parser) {
             try {
                 string schedule = parser.GetArgument(Arguments.ScheduleIndex);
-                string connectionString = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                string repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
 
                 int scheduleId;
                 if (int.TryParse(schedule, out scheduleId)) {
-                    ScheduleHelpers.UninstallSchedule(scheduleId, connectionString);
+                    ScheduleHelpers.UninstallSchedule(scheduleId, repositoryRootUri);
                 } else {
-                    ScheduleHelpers.UninstallScheduleByName(schedule, connectionString);
+                    ScheduleHelpers.UninstallScheduleByName(schedule, repositoryRootUri);
                 }
             } catch (Exception ex) {
                 if (parser.IsArgumentSet(Arguments.VerboseIndex)) {

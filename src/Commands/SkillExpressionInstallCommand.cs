@@ -11,19 +11,19 @@ namespace WellaNor.Tools.Repoutil.Commands
         {
             get
             {
-                var msg = new CommandLineSubCommand
+                var command = new CommandLineSubCommand
                 {
                     IndexName = "SkillExpression-Install",
                     HelpMessage = RepoutilStrings.HelpSkillExpressionInstall,
                     ExecuteCommand = Execute
                 };
 
-                msg.CommandLineArguments.Add(Arguments.ExpressionConfigFile(RepoutilStrings.HelpWorkflowSkillExpressionConfigArgument, true, true));
-                msg.CommandLineArguments.Add(Arguments.RepositoryRootUri());
+                command.CommandLineArguments.Add(Arguments.ExpressionConfigFile(RepoutilStrings.HelpWorkflowSkillExpressionConfigArgument, true, true));
+                command.CommandLineArguments.Add(Arguments.RepositoryRootUri());
 
-                msg.CommandLineArguments.Add(Arguments.Verbose());
+                command.CommandLineArguments.Add(Arguments.Verbose());
 
-                return msg;
+                return command;
             }
         }
 #pragma warning disable CA1031 // Do not catch general exception types

@@ -44,9 +44,9 @@ namespace WellaNor.Tools.Repoutil.Commands {
             try {
                 string skillGroupName = parser.GetArgument(Arguments.NameIndex);
                 string skillGroupId = parser.GetArgument(Arguments.IdIndex);
-                string connectionString = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                string repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
                 int groupId = int.Parse(skillGroupId, CultureInfo.InvariantCulture);
-                SkillHelpers.CreateSkillGroup(groupId, skillGroupName, connectionString);
+                SkillHelpers.CreateSkillGroup(groupId, skillGroupName, repositoryRootUri);
             } catch (Exception ex) {
                 if (parser.IsArgumentSet(Arguments.VerboseIndex)) {
                     Console.WriteLine(ex);

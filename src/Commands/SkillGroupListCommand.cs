@@ -42,8 +42,8 @@ namespace WellaNor.Tools.Repoutil.Commands {
         ]
         public static int Execute(CommandLineParser parser) {
             try {
-                string connectionString = parser.GetArgument(Arguments.RepositoryRootUriIndex);
-                IEnumerable<SkillGroup> skills = SkillHelpers.GetSkillGroups(connectionString);
+                string repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                IEnumerable<SkillGroup> skillGroups = SkillHelpers.GetSkillGroups(repositoryRootUri);
 
                 Console.WriteLine(RepoutilStrings.TableBar);
                 Console.WriteLine(
@@ -54,7 +54,7 @@ namespace WellaNor.Tools.Repoutil.Commands {
                         RepoutilStrings.SkillGroupNameHeader.PadRight(58)));
                 Console.WriteLine(RepoutilStrings.TableBar);
 
-                foreach (SkillGroup skillGroup in skills) {
+                foreach (SkillGroup skillGroup in skillGroups) {
                     Console.WriteLine(
                         string.Format(
                             CultureInfo.InvariantCulture,

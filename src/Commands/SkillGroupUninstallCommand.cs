@@ -42,9 +42,9 @@ namespace WellaNor.Tools.Repoutil.Commands {
         public static int Execute(CommandLineParser parser) {
             try {
                 string skillGroupId = parser.GetArgument(Arguments.IdIndex);
-                string connectionString = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                string repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
                 int groupId = int.Parse(skillGroupId, CultureInfo.InvariantCulture);
-                SkillHelpers.RemoveSkillGroup(groupId, connectionString);
+                SkillHelpers.RemoveSkillGroup(groupId, repositoryRootUri);
             } catch (Exception ex) {
                 if (parser.IsArgumentSet(Arguments.VerboseIndex)) {
                     Console.WriteLine(ex);

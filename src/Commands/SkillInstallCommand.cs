@@ -42,7 +42,7 @@ namespace WellaNor.Tools.Repoutil.Commands {
             try {
                 string skillName = parser.GetArgument(Arguments.NameIndex);
                 string groupId = parser.GetArgument(Arguments.IdIndex);
-                string connectionString = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                string repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
 
                 int skillGroupId;
                 if (!int.TryParse(groupId, out skillGroupId)) 
@@ -50,7 +50,7 @@ namespace WellaNor.Tools.Repoutil.Commands {
                     skillGroupId = -1;
                 }
 
-                SkillHelpers.CreateSkill(skillName, skillGroupId, connectionString);
+                SkillHelpers.CreateSkill(skillName, skillGroupId, repositoryRootUri);
             } catch (Exception ex) {
                 if (parser.IsArgumentSet(Arguments.VerboseIndex)) {
                     Console.WriteLine(ex);

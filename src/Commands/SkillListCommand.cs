@@ -42,8 +42,8 @@ namespace WellaNor.Tools.Repoutil.Commands {
         ]
         public static int Execute(CommandLineParser parser) {
             try {
-                string connectionString = parser.GetArgument(Arguments.RepositoryRootUriIndex);
-                IEnumerable<Skill> skills = SkillHelpers.GetSkillsExpandGroup(connectionString);
+                string repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                IEnumerable<Skill> skills = SkillHelpers.GetSkillsExpandGroup(repositoryRootUri);
 
                 Console.WriteLine(RepoutilStrings.TableBar);
                 Console.WriteLine(

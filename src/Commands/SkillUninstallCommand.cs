@@ -40,8 +40,8 @@ namespace WellaNor.Tools.Repoutil.Commands {
         public static int Execute(CommandLineParser parser) {
             try {
                 string skillName = parser.GetArgument(Arguments.NameIndex);
-                string connectionString = parser.GetArgument(Arguments.RepositoryRootUriIndex);
-                SkillHelpers.RemoveSkill(skillName, connectionString);
+                string repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                SkillHelpers.RemoveSkill(skillName, repositoryRootUri);
             } catch (Exception ex) {
                 if (parser.IsArgumentSet(Arguments.VerboseIndex)) {
                     Console.WriteLine(ex);

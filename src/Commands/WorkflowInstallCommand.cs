@@ -56,7 +56,7 @@ namespace WellaNor.Tools.Repoutil.Commands {
                 string skills = parser.GetArgument(Arguments.SkillsIndex);
                 bool runOneOnly = parser.IsArgumentSet(Arguments.RunOneOnlyIndex);
                 bool upgrade = !parser.IsArgumentSet(Arguments.ForceIndex);
-                string connectionString = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                string repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
 
                 IEnumerable<string> skillList = null;
                 if (!string.IsNullOrEmpty(skills)) 
@@ -75,7 +75,7 @@ namespace WellaNor.Tools.Repoutil.Commands {
                         workflowDescription, 
                         skillList, 
                         upgrade, 
-                        connectionString);
+                        repositoryRootUri);
                 }
             } catch (Exception ex) {
                 if (parser.IsArgumentSet(Arguments.VerboseIndex)) {

@@ -41,8 +41,8 @@ namespace WellaNor.Tools.Repoutil.Commands {
         ]
         public static int Execute(CommandLineParser parser) {
             try {
-                string connectionString = parser.GetArgument(Arguments.RepositoryRootUriIndex);
-                IEnumerable<WorkflowDefinition> workflows = WorkflowHelpers.GetWorkflowDefinitions(connectionString);
+                string repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                IEnumerable<WorkflowDefinition> workflows = WorkflowHelpers.GetWorkflowDefinitions(repositoryRootUri);
 
                 Console.WriteLine(RepoutilStrings.TableBar);
                 Console.WriteLine(

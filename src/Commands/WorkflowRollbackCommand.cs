@@ -44,16 +44,16 @@ namespace WellaNor.Tools.Repoutil.Commands {
             try {
                 string workflowName = parser.GetArgument(Arguments.NameIndex);
                 string revision = parser.GetArgument(Arguments.RevisionIndex);
-                string connectionString = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                string repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
 
                 if (StringComparer.OrdinalIgnoreCase.Compare(revision, "previous") == 0)
                 {
-                    WorkflowHelpers.RollbackWorkflowPreviousVersion(workflowName, connectionString);
+                    WorkflowHelpers.RollbackWorkflowPreviousVersion(workflowName, repositoryRootUri);
                 }
                 else
                 {
                     int revisionId = int.Parse(revision, CultureInfo.InvariantCulture);
-                    WorkflowHelpers.RollbackWorkflow(workflowName, revisionId, connectionString);
+                    WorkflowHelpers.RollbackWorkflow(workflowName, revisionId, repositoryRootUri);
                 }
             } catch (Exception ex) {
                 if (parser.IsArgumentSet(Arguments.VerboseIndex)) {

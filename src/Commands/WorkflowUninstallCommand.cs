@@ -37,8 +37,8 @@ namespace WellaNor.Tools.Repoutil.Commands
             try
             {
                 var name = parser.GetArgument(Arguments.NameIndex);
-                var catalog = parser.GetArgument(Arguments.RepositoryRootUriIndex);
-                WorkflowHelpers.UninstallWorkflow(name, catalog);
+                var repositoryRootUri = parser.GetArgument(Arguments.RepositoryRootUriIndex);
+                WorkflowHelpers.UninstallWorkflow(name, repositoryRootUri);
             }
             catch (Exception ex)
             {

@@ -11,20 +11,20 @@ namespace WellaNor.Tools.Repoutil.Commands
         {
             get
             {
-                var msg = new CommandLineSubCommand
+                var command = new CommandLineSubCommand
                 {
                     IndexName = "Workflow-Update",
                     HelpMessage = RepoutilStrings.HelpWorkflowUpdate,
                     ExecuteCommand = Execute
                 };
 
-                msg.CommandLineArguments.Add(Arguments.FileName(RepoutilStrings.HelpWorkflowDefinitionArgument, true, true));
-                msg.CommandLineArguments.Add(Arguments.Name(RepoutilStrings.HelpWorkflowNameArgument, true, true));
-                msg.CommandLineArguments.Add(Arguments.Description(RepoutilStrings.HelpWorkflowDescriptionArgument, false, true));
-                msg.CommandLineArguments.Add(Arguments.RepositoryRootUri());
-                msg.CommandLineArguments.Add(Arguments.Verbose());
+                command.CommandLineArguments.Add(Arguments.FileName(RepoutilStrings.HelpWorkflowDefinitionArgument, true, true));
+                command.CommandLineArguments.Add(Arguments.Name(RepoutilStrings.HelpWorkflowNameArgument, true, true));
+                command.CommandLineArguments.Add(Arguments.Description(RepoutilStrings.HelpWorkflowDescriptionArgument, false, true));
+                command.CommandLineArguments.Add(Arguments.RepositoryRootUri());
+                command.CommandLineArguments.Add(Arguments.Verbose());
 
-                return msg;
+                return command;
             }
         }
 #pragma warning disable CA1031 // Do not catch general exception types

@@ -41,7 +41,7 @@ namespace WellaNor.Tools.Common
             });
         }
 
-        public static IEnumerable<WorkflowSchedule> GetWorkflowSchedulers(string repositoryRootUri)
+        public static IEnumerable<WorkflowSchedule> GetWorkflowSchedules(string repositoryRootUri)
         {
             return ModelContextFactory.CallMetaModel(repositoryRootUri, context => context.WorkflowSchedules.ToList());
         }
