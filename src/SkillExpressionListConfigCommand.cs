@@ -77,10 +77,10 @@ namespace WellaNor.Tools.Repoutil {
                     Console.WriteLine(ex.Message);
                 }
 
-                return 1;
+                return (int)ExitCode.Failed;
             }
 
-            return 0;
+            return (int)ExitCode.Success;
         }
     }
 }

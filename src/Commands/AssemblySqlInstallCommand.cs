@@ -68,10 +68,10 @@ namespace WellaNor.Tools.Repoutil.Commands
                     Console.WriteLine(e.Message);
                 }
 
-                return 1;
+                return (int)ExitCode.Failed;
             }
 
-            return 0;
+            return (int)ExitCode.Success;
         }
     }
 }

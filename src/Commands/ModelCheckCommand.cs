@@ -52,12 +52,12 @@ namespace WellaNor.Tools.Repoutil.Commands
 
                 if (!TryGetModel(modelName, out model))
                 {
-                    return 1;
+                    return (int)ExitCode.Failed;
                 }
 
                 if (modelName != "MetaModel" && !TryQueryModel(model))
                 {
-                    return 1;
+                    return (int)ExitCode.Failed;
                 }
 
                 Console.WriteLine(string.Format(CultureInfo.CurrentCulture, RepoutilStrings.SuccessfulValidation, modelName));
@@ -73,10 +73,10 @@ namespace WellaNor.Tools.Repoutil.Commands
                     Console.WriteLine(ex.Message);
                 }
 
-                return 1;
+                return (int)ExitCode.Failed;
             }
 
-            return 0;
+            return (int)ExitCode.Success;
         }
 
         /// <summary>

@@ -43,10 +43,10 @@ namespace WellaNor.Tools.Repoutil.Commands
                 else
                     Console.WriteLine(ex.Message);
 
-                return 1;
+                return (int)ExitCode.Failed;
             }
 
-            return 0;
+            return (int)ExitCode.Success;
         }
 #pragma warning restore CA1031 // Do not catch general exception types
     }

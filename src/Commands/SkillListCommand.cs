@@ -74,10 +74,10 @@ namespace WellaNor.Tools.Repoutil.Commands {
                     Console.WriteLine(ex.Message);
                 }
 
-                return 1;
+                return (int)ExitCode.Failed;
             }
 
-            return 0;
+            return (int)ExitCode.Success;
         }
     }
 }
